@@ -1,3 +1,4 @@
+using TelneTra = PelteNor.ZMotifGraphics;
 using System;
 using System.Text;
 
@@ -344,9 +345,9 @@ namespace PelteNor
                 if (bc.IsCodeValid)
                 {
                     bc.Rotate = (Rotate)rotation;
-                    // The new Font is assigned to bc.Font, and the same reference is held by the
-                    // using block for the length of the draw.
-                    using (System.Drawing.Font x2 = (System.Drawing.Font)(bc.Font = new System.Drawing.Font(font, (float)fontSize, (System.Drawing.FontStyle)fontStyle)))
+                    // The new Font stays set on the engine for later draws, so it is not
+                    // disposed here.
+                    bc.Font = new System.Drawing.Font(font, (float)fontSize, (System.Drawing.FontStyle)fontStyle);
                     {
                         // The size is used only when width or height is positive and the origin is
                         // not exactly (0,0). An origin of (0,0) falls through to the plain draw,
@@ -532,7 +533,7 @@ namespace PelteNor
             {
                 // Checksums are off for every new engine. Callers turn them on through
                 // AddChecksum.
-                this.bc.AddChecksum = false;
+                bc.AddChecksum = false;
             }
             catch (System.Exception)
             {
@@ -1151,15 +1152,15 @@ namespace PelteNor
             }
 
             /// <summary>
-            /// Write-only. All four sides are set through the side setters, and each of those
-            /// divides by DpiX again before storing.
+            /// Write-only. All four sides are set through the side setters, each of which divides
+            /// by DpiX before storing.
             /// </summary>
             public double SetAll
             {
                 set { 
                     // Each side setter writes the padding to the engine, so the engine is updated
                     // four times and then once more below.
-                    this.Left = this.Top = this.Right = this.Bottom = (value / TelneTra.helper.graphics.DpiX);
+                    this.Left = this.Top = this.Right = this.Bottom = value;
                     setBarcodePadding();
                 }
             }
@@ -1217,17 +1218,16 @@ namespace PelteNor
             }
 
             /// <summary>
-            /// Divides each argument by DpiX and passes it to the side setter, which also divides
-            /// by DpiX.
+            /// Passes each argument to its side setter, which divides it by DpiX.
             /// </summary>
             public void SetMargins(double left, double top, double right, double bottom)
             {
                 try 
 	            { 
-                    this.Left = left / TelneTra.helper.graphics.DpiX;
-                    this.Top = top / TelneTra.helper.graphics.DpiX;
-                    this.Right = right / TelneTra.helper.graphics.DpiX;
-                    this.Bottom = bottom / TelneTra.helper.graphics.DpiX;
+                    this.Left = left;
+                    this.Top = top;
+                    this.Right = right;
+                    this.Bottom = bottom;
 	            }
 	            catch (System.Exception)
 	            {

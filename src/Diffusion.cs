@@ -1,6 +1,6 @@
 namespace PelteNor
 {
-    using ZMotifGraphics;
+    using static ZMotifGraphics;
     using System;
     using System.Drawing;
     using System.Drawing.Imaging;

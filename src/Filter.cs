@@ -2,6 +2,7 @@ namespace PelteNor
 {
     using System.ComponentModel;
     using System.Drawing;
+    using static ZMotifGraphics;
 
     /// <summary>
     /// Base class for filters. Both apply overloads return null unless a subclass overrides them.

@@ -1,6 +1,6 @@
 using System;
 using System.Drawing.Imaging;
-using TelneTra;
+using static PelteNor.ZMotifGraphics;
 
 namespace PelteNor
 {

@@ -1,3 +1,4 @@
+using TelneTra = PelteNor.ZMotifGraphics;
 using System.ComponentModel;
 using System.IO;
 

@@ -1,3 +1,4 @@
+using TelneTra = PelteNor.ZMotifGraphics;
 using System.Drawing;
 using System.Runtime.InteropServices;
 

@@ -715,7 +715,7 @@ namespace PelteNor
                     {
                         // One channel above its offset is enough to treat the pixel as colour.
                         // Only pixels low in all three channels count as black.
-                        if (blkBitmapData[heightCount] > ZMotifGraphics.rOffset || blkBitmapData[heightCount + 1] > ZMotifGraphics.gOffset || blkBitmapData[heightCount + 2] > ZMotifGraphics.bOffset)
+                        if (blkBitmapData[heightCount] > ZMotifGraphics.bOffset || blkBitmapData[heightCount + 1] > ZMotifGraphics.gOffset || blkBitmapData[heightCount + 2] > ZMotifGraphics.rOffset)
                         {
                             blkBitmapData[heightCount] = 255;
                             blkBitmapData[heightCount + 1] = 255;

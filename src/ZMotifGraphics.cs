@@ -10,7 +10,7 @@ namespace PelteNor
     /// </summary>
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.ComponentModel.Browsable(false)]
-    public class ZMotifGraphics : IZMotifGraphics, IDisposable
+    public class ZMotifGraphics : ITelneTra, IDisposable
     {
 		/// <summary>
         /// Enumeration defining available fonts 
@@ -484,7 +484,7 @@ namespace PelteNor
             {
                 //fillColor is a BGR value
                 if (fillColor >= 0)
-                    ZMotifGraphics.fillColor = new System.Drawing.SolidBrush(helper.colorFromInt(fillColor));
+                    ZMotifGraphics.fillColor = new System.Drawing.SolidBrush(System.Drawing.ColorTranslator.FromWin32(fillColor));
                 orientation = imgOrientation;
                 printType = ribType;
                 setMaxWidthAndHeight(maxWidth, maxHeight, printerModel, imgOrientation);
@@ -552,7 +552,7 @@ namespace PelteNor
                 ZMotifGraphics.printerModel = printerModel;
                 //fillColor is a BGR value
                 if (fillColor >= 0)
-                    ZMotifGraphics.fillColor = new System.Drawing.SolidBrush(helper.colorFromInt(fillColor));
+                    ZMotifGraphics.fillColor = new System.Drawing.SolidBrush(System.Drawing.ColorTranslator.FromWin32(fillColor));
                 orientation = imgOrientation;
                 printType = ribType;
                 setMaxWidthAndHeight(maxWidth, maxHeight, printerModel, imgOrientation);
@@ -774,10 +774,13 @@ namespace PelteNor
             }
             finally
             {
-                // The canvas is disposed and the field set to null whether or not creation
-                // succeeded. InitGraphics must run again before any further drawing.
+                // The canvas and the Graphics that draws on it are disposed and set to null
+                // whether or not creation succeeded. InitGraphics must run again before any
+                // further drawing.
                 if (bitmap != null)
                 { bitmap.Dispose(); bitmap = null; }
+                if (helper != null && helper.graphics != null)
+                { helper.graphics.Dispose(); helper.graphics = null; }
             }
         }
 
@@ -1253,7 +1256,7 @@ namespace PelteNor
                 //SET THE TRANSPARENCY
                 b32Bit = Image.MakeTransparent(b32Bit, transparencyColorLow, transparencyColorHigh);
                 //SIZE THE IMAGE
-                Image.ImageSize(ref srcBmp, imgWidth, imgHeight);
+                Image.ImageSize(ref b32Bit, imgWidth, imgHeight);
                 if (opacity != 0)
                 {
                     transImage = Image.ImageOpacity(b32Bit, opacity);

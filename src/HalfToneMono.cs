@@ -57,7 +57,8 @@ namespace PelteNor
                           bitmap.PixelFormat);
             int wid = bitmap.Width;
             int hgt = bitmap.Height;
-            Bitmap dstImg = new Bitmap(wid, hgt, dstFormat);
+            // The halftone is written 1bpp and reduced to dstFormat below.
+            Bitmap dstImg = new Bitmap(wid, hgt, PixelFormat.Format1bppIndexed);
 
             // Only ZXPSeries9_600 prints at 600 dpi; every other model uses 300.
             if (model == PrinterModelTypeEnum.ZXPSeries9_600)
@@ -66,8 +67,6 @@ namespace PelteNor
                 dstImg.SetResolution(300, 300);
 
 
-            // The destination is locked as 1bpp whatever dstFormat is, so dstFormat is expected to
-            // be 1bpp or 8bpp indexed.
             BitmapData dstData =
                    dstImg.LockBits(new Rectangle(0, 0, wid, hgt),
                                         ImageLockMode.ReadWrite,

@@ -1339,10 +1339,11 @@ namespace PelteNor
                 {
                     // draw source into dest
                     System.Drawing.Drawing2D.Matrix mDest = new System.Drawing.Drawing2D.Matrix();
-                    // Moves the origin to the centre of the destination so the centred, rotated
-                    // points land inside it.
+                    // Moves the centred, rotated points to the centre of the destination so they
+                    // land inside it. The points are moved themselves: libgdiplus does not apply
+                    // the Graphics transform to DrawImage with destination points.
                     mDest.Translate(bmpDest.Width / 2, bmpDest.Height / 2, MatrixOrder.Append);
-                    gDest.Transform = mDest;
+                    mDest.TransformPoints(pts);
                     gDest.DrawImage(bmpSrc, pts);
                     gDest.DrawRectangle(Pens.Transparent, bbox);
                     return bmpDest;

@@ -271,16 +271,17 @@ namespace Neodynamic.SDK.Barcode
             float mw = (float)(module * g.DpiX), mh = (float)(module * g.DpiY);
             float symW = matrix.Width * mw;
             float symH = linear ? (float)(BarHeight * g.DpiY) : matrix.Height * mh;
-            float quiet = (float)(QuietZoneWidth * g.DpiX);
+            // Matrix symbologies need the quiet zone above and below too.
+            float quiet = (float)(QuietZoneWidth * g.DpiX), quietV = linear ? 0f : (float)(QuietZoneWidth * g.DpiY);
             string code = string.IsNullOrEmpty(HumanReadableText) ? Code : HumanReadableText;
             bool showCode = DisplayCode && linear;
             bool showText = !string.IsNullOrEmpty(Text);
             float codeH = showCode ? Font.GetHeight(g) : 0f, textH = showText ? TextFont.GetHeight(g) : 0f;
             float above = (showCode && CodeAlignment < Alignment.BelowCenter ? codeH : 0f) + (showText && TextAlignment < Alignment.BelowCenter ? textH : 0f);
             float below = codeH + textH - above;
-            float left = (float)(BarcodePadding.Left * g.DpiX), top = (float)((BarcodePadding.Top + TopMargin) * g.DpiY);
+            float left = (float)(BarcodePadding.Left * g.DpiX), top = (float)((BarcodePadding.Top + TopMargin) * g.DpiY) + quietV;
             float width = left + quiet * 2 + symW + (float)(BarcodePadding.Right * g.DpiX);
-            float height = top + above + symH + below + (float)((BottomMargin + BarcodePadding.Bottom) * g.DpiY);
+            float height = top + above + symH + below + quietV + (float)((BottomMargin + BarcodePadding.Bottom) * g.DpiY);
             if (target != null)
             {
                 using (SolidBrush back = new SolidBrush(BackColor))

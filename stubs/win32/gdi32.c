@@ -29,6 +29,7 @@ enum { Format1bppIndexed = 0x30101, Format8bppIndexed = 0x30803, Format32bppArgb
 int GdipCreateBitmapFromScan0(int width, int height, int stride, int format, uint8_t *scan0, GpBitmap **bitmap);
 int GdipBitmapLockBits(GpBitmap *bitmap, const GpRect *rect, unsigned flags, int format, BitmapData *data);
 int GdipBitmapUnlockBits(GpBitmap *bitmap, BitmapData *data);
+int GdipGetImagePaletteSize(GpBitmap *image, int *size);
 int GdipGetImagePalette(GpBitmap *image, ColorPalette *palette, int size);
 int GdipSetImagePalette(GpBitmap *image, const ColorPalette *palette);
 int GdipGetImagePixelFormat(GpBitmap *image, int *format);
@@ -105,15 +106,16 @@ int BitBlt(void *hdcDst, int xDst, int yDst, int w, int h, void *hdcSrc, int xSr
     GpRect srcRect = { xSrc, ySrc, w, h }, dstRect = { xDst, yDst, w, h };
     BitmapData in, out;
     ColorPalette palette;
-    int format, x, y;
+    int format, size, x, y;
     uint32_t last = 0, lastIndex = 0;
     if (src == NULL || dst == NULL || GdipGetImagePixelFormat(dst, &format) != 0 ||
         (format != Format1bppIndexed && format != Format8bppIndexed) ||
-        GdipGetImagePalette(dst, &palette, sizeof(palette)) != 0)
+        GdipGetImagePaletteSize(dst, &size) != 0 || size > (int)sizeof(palette) ||
+        GdipGetImagePalette(dst, &palette, size) != 0)
         return 0;
     if (GdipBitmapLockBits(src, &srcRect, LockRead, Format32bppArgb, &in) != 0)
         return 0;
-    if (GdipBitmapLockBits(dst, &dstRect, LockWrite, format, &out) != 0)
+    if (GdipBitmapLockBits(dst, &dstRect, LockRead | LockWrite, format, &out) != 0)
     {
         GdipBitmapUnlockBits(src, &in);
         return 0;

@@ -217,6 +217,7 @@ namespace PelteNor.Tests
                 graphics.MonoImageConversion = conversion;
                 graphics.DrawFillRectangle(0, 0, 200, 200, Cards.Color(graphics, "Red"));
                 graphics.DrawFillRectangle(200, 0, 200, 200, Cards.Color(graphics, "Black"));
+                graphics.DrawFillRectangle(400, 0, 100, 100, Cards.Color(graphics, "Lime"));
                 byte[] data = Cards.Bytes(graphics);
                 using (Bitmap card = Cards.Read(data))
                 {
@@ -229,10 +230,11 @@ namespace PelteNor.Tests
                 }
                 if (conversion == ZMotifGraphics.MonochromeConversion.None)
                 {
-                    // The palette index is the grey value: red 76, white 255.
+                    // The palette index is the grey value: red 76, lime 150, white 255.
                     int offset = BitConverter.ToInt32(data, 10), stride = 1024;
                     Assert.Equal(255, data[offset + 100 * stride + 600]);
                     Assert.Equal(76, data[offset + (639 - 100) * stride + 100]);
+                    Assert.InRange(data[offset + (639 - 50) * stride + 450], 149, 150);
                 }
             }
         }

@@ -358,7 +358,7 @@ namespace PelteNor.Tests
                 Assert.Equal(new byte[] { 1, 8, 53, 123 }, new[] { major, minor, build, revision });
                 string product;
                 graphics.GetSDKProductVersion(out product);
-                Assert.StartsWith("1.8.4553.123", product);
+                Assert.Equal("1.8.4553.123", product);
             }
         }
 

@@ -38,6 +38,10 @@ namespace PelteNor.Tests
                         Assert.Equal("ID-0042", read(right, BarcodeFormat.CODE_128).Text);
                     Assert.Equal(0, Cards.Dark(card, new Rectangle(0, 0, 40, 40)));
                 }
+                // A cleared barcode starts again from the engine's defaults.
+                barcode.ClearBarcode();
+                Assert.NotSame(barcode, graphics.Barcode);
+                Assert.Equal(string.Empty, graphics.Barcode.ValueToEncode);
             }
         }
 

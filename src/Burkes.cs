@@ -86,8 +86,8 @@ namespace PelteNor
         }
 
         /// <summary>
-        /// A white pixel diffuses its shortfall into byte 1 of its neighbours; a black pixel
-        /// diffuses its value and a full 255 into byte 0.
+        /// A white pixel diffuses its shortfall into byte 2 of its neighbours, which is
+        /// subtracted; a black pixel diffuses its value and a full 255 into byte 1, which is added.
         /// </summary>
         unsafe internal static void burkesThis2(byte ucBw, byte ucPixel, byte* pPixel, int rem)
         {
@@ -100,7 +100,9 @@ namespace PelteNor
                     burkesThis1a(ucPixel, pPixel, rem);
                     burkesThis1a(255, pPixel, rem);
 
-                    // After a black pixel, the next pixel's grey is forced to 255.
+                    // After a black pixel, the next pixel's added error (byte 1) is set to 255, so
+                    // it prints white unless it is near black or at an edge. Its grey in byte 0 is
+                    // kept: forcing that instead would break solid black into a 50% pattern.
                     if (rem != 0)
                         *(pPixel + 4) = unchecked((byte)(-1));
                 }

@@ -39,15 +39,14 @@ namespace PelteNor
         public Bitmap apply(Bitmap bitmap, PixelFormat dstFormat)
         {
             // The source is locked ReadWrite in its own pixel format; the format check happens in
-            // the BitmapData overload, so a wrong format still locks and then throws without
-            // unlocking.
+            // the BitmapData overload, so a wrong format still locks and then throws, and the
+            // finally unlocks it.
             BitmapData imageData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height),
                                                     ImageLockMode.ReadWrite, bitmap.PixelFormat);
             // The new bitmap is built from the locked data before UnlockBits, so the source must
             // stay locked until processing ends.
-            Bitmap retVal = apply(imageData, dstFormat);
-            bitmap.UnlockBits(imageData);
-            return retVal;
+            try { return apply(imageData, dstFormat); }
+            finally { bitmap.UnlockBits(imageData); }
         }
 
         /// <summary>
@@ -57,9 +56,8 @@ namespace PelteNor
         {
             BitmapData imageData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height),
                                                     ImageLockMode.ReadWrite, bitmap.PixelFormat);
-            Bitmap retVal = apply(imageData, dstFormat, matrix8x8);
-            bitmap.UnlockBits(imageData);
-            return retVal;
+            try { return apply(imageData, dstFormat, matrix8x8); }
+            finally { bitmap.UnlockBits(imageData); }
         }
         
         /// <summary>
@@ -73,9 +71,9 @@ namespace PelteNor
             BitmapData imageData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height),
                                                     ImageLockMode.ReadWrite, bitmap.PixelFormat);
             // Only 24bpp RGB or 8bpp indexed data gets past the check; anything else throws
-            // ArgumentException while the bitmap is still locked.
-            apply(imageData);
-            bitmap.UnlockBits(imageData);
+            // ArgumentException, and the bitmap is unlocked all the same.
+            try { apply(imageData); }
+            finally { bitmap.UnlockBits(imageData); }
             return bitmap;
         }
 

@@ -12,8 +12,8 @@ namespace PelteNor
         private PrinterModelTypeEnum model = PrinterModelTypeEnum.ZXPSeries8;        
         private const int ALMOST_WHITE = 248;
         /// <summary>
-        /// Not const, because the in-place diffuse raises it to 20 for ZXPSeries8. Being static,
-        /// the new value then applies to every instance and to later calls.
+        /// Not const, because the in-place diffuse raises it to 20 for ZXPSeries8. Each diffuse
+        /// sets it first, so the raised value does not carry over to other models or later calls.
         /// </summary>
         private static int ALMOST_BLACK = 7;
         private const int BIG_CHANGE = 64;
@@ -30,23 +30,25 @@ namespace PelteNor
             byte* buf = (byte*)srcData.Scan0.ToPointer();
             byte* dstArrayImage = (byte*)dstData.Scan0.ToPointer();
             short wIntensity = 0;
+            ALMOST_BLACK = 7;
             // Brightness 0 and contrast 0 here; the model setting is not used on this path.
             imageGrayScale(buf, 0, 0, srcData.Width, srcData.Height, wIntensity, 0);
             
             int dstKeyVal = 0;
+            int dstBytes = System.Drawing.Image.GetPixelFormatSize(dstData.PixelFormat) / 8;
             for (int i = 0; i < dstData.Height; i++)
             {
                 for (int j = 0; j < dstData.Width; j++)
                 {
-                    // Pixels are indexed as i * width + j times 3, with no stride, so this layout
-                    // is correct only when a row needs no padding (width * 3 divisible by 4) and
-                    // the destination is 3 bytes per pixel.
-                    dstKeyVal = i * dstData.Width + j;
+                    // Rows are addressed by their stride: the source at 3 bytes per pixel, the
+                    // destination at its own pixel size.
+                    dstKeyVal = i * dstData.Stride + j * dstBytes;
                     // Only byte 0 holds the grey value after imageGrayScale, so it is copied into
-                    // all three channels.
-                    dstArrayImage[(dstKeyVal) * 3] = buf[(dstKeyVal) * 3];
-                    dstArrayImage[(dstKeyVal) * 3 + 1] = buf[(dstKeyVal) * 3];
-                    dstArrayImage[(dstKeyVal) * 3 + 2] = buf[(dstKeyVal) * 3];
+                    // each colour channel, up to three; a fourth (alpha) byte is made opaque.
+                    for (int k = 0; k < Math.Min(dstBytes, 3); k++)
+                        dstArrayImage[dstKeyVal + k] = buf[i * srcData.Stride + j * 3];
+                    if (dstBytes == 4)
+                        dstArrayImage[dstKeyVal + 3] = 255;
                 }
             }            
         }
@@ -61,6 +63,7 @@ namespace PelteNor
             Image.ConvertToRGB(srcData);
             byte* buf = (byte*)srcData.Scan0.ToPointer();
             short wIntensity = 0;
+            ALMOST_BLACK = 7;
             // ZXPSeries8 gets a +5% lift (+12 levels) and a wider black cut-off of 20.
             if (model == PrinterModelTypeEnum.ZXPSeries8)
             {

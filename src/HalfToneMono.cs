@@ -36,12 +36,12 @@ namespace PelteNor
 			new byte[]{ 70,  56,  42, 196, 210, 224} };
 
 		private const int REGULAR = 8;
-		private static PrinterModelTypeEnum model = PrinterModelTypeEnum.ZXPSeries8;
+		private PrinterModelTypeEnum model = PrinterModelTypeEnum.ZXPSeries8;
 		private const int FINE = 6;
 
         public HalfToneMono(PrinterModelTypeEnum model)
         {
-            HalfToneMono.model = model;
+            this.model = model;
         }
 
 

@@ -319,10 +319,11 @@ namespace PelteNor
                     {
                         int diffValue = hs.hue_transfer[range][nrPix] - hs.hue_transfer[nexthue][nrPix];
                         // When the two shifted hues lie more than half the circle apart, the blend
-                        // goes across the wrap instead of through the middle.
+                        // goes across the wrap instead of through the middle: the smaller hue is
+                        // lifted by 255 before blending.
                         if ((diffValue < -127) || (diffValue >= 128))
-                            nrPix = (int)(hs.hue_transfer[range][nrPix] * invFrac +
-                                      ((hs.hue_transfer[nexthue][nrPix] + 255) * frac)) % 255;
+                            nrPix = (int)((hs.hue_transfer[range][nrPix] + (diffValue < 0 ? 255 : 0)) * invFrac +
+                                      ((hs.hue_transfer[nexthue][nrPix] + (diffValue < 0 ? 0 : 255)) * frac)) % 255;
                         else
                             nrPix = (int)(hs.hue_transfer[range][nrPix] * invFrac +
                                       (hs.hue_transfer[nexthue][nrPix] * frac));

@@ -750,7 +750,9 @@ namespace PelteNor
                         blkBitmap.SetResolution(300f, 300f);
 
                     // The black layer is reduced to 1bpp through a GDI blit.
-                    byte[] tmpBlkBitmapData = BitmapDataFromBitmap(ConvertToBpp(blkBitmap, 1));
+                    byte[] tmpBlkBitmapData;
+                    using (Bitmap blkBitmap1bpp = ConvertToBpp(blkBitmap, 1))
+                        tmpBlkBitmapData = BitmapDataFromBitmap(blkBitmap1bpp);
 
                     blkImg = new byte[tmpBlkBitmapData.Length];
 
@@ -969,11 +971,11 @@ namespace PelteNor
 
                 Size newSize = new Size(srcRegion.Width, srcRegion.Height);
 
-                // A 24bpp source keeps 24bpp. Any other source gets an 8bpp gray-palette target.
-                using (Bitmap newImage = tmpImage.PixelFormat == PixelFormat.Format24bppRgb ?
-                        new Bitmap(newSize.Width, newSize.Height, tmpImage.PixelFormat) : createGrayscaleImage(newSize.Width, newSize.Height))
+                // The target takes the format the source is read in: 24bpp, or 8bpp with a gray palette.
+                using (Bitmap newImage = srcBmpData.PixelFormat == PixelFormat.Format24bppRgb ?
+                        new Bitmap(newSize.Width, newSize.Height, srcBmpData.PixelFormat) : createGrayscaleImage(newSize.Width, newSize.Height))
                 {
-                    BitmapData dstBmpData = newImage.LockBits(new System.Drawing.Rectangle(0, 0, newSize.Width, newSize.Height), ImageLockMode.ReadWrite, tmpImage.PixelFormat);
+                    BitmapData dstBmpData = newImage.LockBits(new System.Drawing.Rectangle(0, 0, newSize.Width, newSize.Height), ImageLockMode.ReadWrite, srcBmpData.PixelFormat);
                     processImage(srcBmpData, srcRegion, dstBmpData);
                     newImage.UnlockBits(dstBmpData);
                     if (ZMotifGraphics.printerModel == ZMotifGraphics.PrinterModelTypeEnum.ZXPSeries9_600)
@@ -1058,10 +1060,8 @@ namespace PelteNor
         {
             try
             {
-                using (MemoryStream ms = new MemoryStream(bitmapData, 0, bitmapData.Length))
-                {
-                    bmp = new Bitmap(ms);
-                }
+                // GDI+ reads from the stream for as long as the bitmap lives, so it is left open.
+                bmp = new Bitmap(new MemoryStream(bitmapData, 0, bitmapData.Length));
 
 
             }
@@ -1077,10 +1077,8 @@ namespace PelteNor
             Bitmap bmp = null;
             try
             {
-                using (MemoryStream ms = new MemoryStream(bitmapData, 0, bitmapData.Length))
-                {
-                    bmp = new Bitmap(ms);
-                }
+                // GDI+ reads from the stream for as long as the bitmap lives, so it is left open.
+                bmp = new Bitmap(new MemoryStream(bitmapData, 0, bitmapData.Length));
 
 
             }
@@ -1248,7 +1246,8 @@ namespace PelteNor
                 System.Windows.Media.ColorContext context2 = new System.Windows.Media.ColorContext(new Uri(profilePath));
 
 
-                ColorConvertedBitmap cvtBitmap = new ColorConvertedBitmap(bmpFrame, context1, context2, bmpFrame.Format);
+                // Converted to premultiplied 32bpp BGRA, the layout of the 32bpp PArgb bitmap below.
+                ColorConvertedBitmap cvtBitmap = new ColorConvertedBitmap(bmpFrame, context1, context2, System.Windows.Media.PixelFormats.Pbgra32);
 
                 // Also loads the input into the shared ZMotifGraphics.tmpBmp, which this using
                 // block disposes.
@@ -1257,7 +1256,8 @@ namespace PelteNor
 
                     int stride;
                     // Bytes per row are derived from bits per pixel rounded up to whole bytes,
-                    // with no padding. For example, 32 bpp at width 100 gives 400 bytes.
+                    // with no padding, which 4 bytes a pixel never needs. For example, 32 bpp at
+                    // width 100 gives 400 bytes.
                     stride = cvtBitmap.PixelWidth * ((cvtBitmap.Format.BitsPerPixel + 7) / 8);
 
                     byte[] pixels = new byte[cvtBitmap.PixelHeight * stride];
@@ -1272,16 +1272,16 @@ namespace PelteNor
                         bitmap = new Bitmap(cvtBitmap.PixelWidth, cvtBitmap.PixelHeight, stride, PixelFormat.Format32bppPArgb, p);
                         bitmap.SetResolution(origBitmap.HorizontalResolution, origBitmap.VerticalResolution);
 
-                    }
-
-                    // The converted pixels are redrawn into a bitmap with the original size, pixel
-                    // format and DPI, so the output matches the input layout.
-                    using (Bitmap tmpBitmap = new Bitmap(origBitmap.Width, origBitmap.Height, origBitmap.PixelFormat))
-                    {
-                        tmpBitmap.SetResolution(origBitmap.HorizontalResolution, origBitmap.VerticalResolution);
-                        using (Graphics g = Graphics.FromImage(tmpBitmap))
-                            g.DrawImage(bitmap, 0, 0, origBitmap.Width, origBitmap.Height);
-                        result = BitmapDataFromBitmap(tmpBitmap);
+                        // The converted pixels are redrawn into a bitmap with the original size, pixel
+                        // format and DPI, so the output matches the input layout. This stays inside
+                        // the fixed block, as bitmap reads the pixels array in place.
+                        using (Bitmap tmpBitmap = new Bitmap(origBitmap.Width, origBitmap.Height, origBitmap.PixelFormat))
+                        {
+                            tmpBitmap.SetResolution(origBitmap.HorizontalResolution, origBitmap.VerticalResolution);
+                            using (Graphics g = Graphics.FromImage(tmpBitmap))
+                                g.DrawImage(bitmap, 0, 0, origBitmap.Width, origBitmap.Height);
+                            result = BitmapDataFromBitmap(tmpBitmap);
+                        }
                     }
                 }
 
@@ -1627,10 +1627,13 @@ namespace PelteNor
            byte[] bitmapData = BitmapDataFromBitmap(bitmap);
 
            // The crop width is right - left, so the column at chroma.right falls outside the
-           // colour strip. The white fill at 1503 uses the same width, so the two outputs match
-           // column for column.
-           byte[] croppedBlkBitmapData = CropImage(bitmapData, chroma.left, 0, chroma.right - chroma.left, bitmap.Height);
-           Bitmap colorBitmap = new Bitmap(BitmapFromBitmapData(croppedBlkBitmapData));
+           // colour strip. The white fill below uses the same width, so the two outputs match
+           // column for column. With no colour, left == right: one column is cropped so that the
+           // crop is valid, but the strip is not drawn and the colour output stays white.
+           byte[] croppedBlkBitmapData = CropImage(bitmapData, chroma.left, 0, Math.Max(1, chroma.right - chroma.left), bitmap.Height);
+           Bitmap colorBitmap;
+           using (Bitmap croppedBitmap = BitmapFromBitmapData(croppedBlkBitmapData))
+               colorBitmap = new Bitmap(croppedBitmap);
            if (ZMotifGraphics.printerModel == ZMotifGraphics.PrinterModelTypeEnum.ZXPSeries9_600)
                colorBitmap.SetResolution(600f, 600f);
            else
@@ -1651,7 +1654,8 @@ namespace PelteNor
                    g.FillRectangle(new SolidBrush(Color.White), 0, 0, blk_Width, blk_Height);
                    // Draws the strip back at its original x offset so the colour output lines up
                    // with the source.
-                   g.DrawImage(colorBitmap, chroma.left, 0);
+                   if (chroma.right > chroma.left)
+                       g.DrawImage(colorBitmap, chroma.left, 0);
 
                }
 
@@ -1799,8 +1803,11 @@ namespace PelteNor
                             case ZMotifGraphics.MonochromeConversion.None:
                             default:
                                 {
-                                    bitmap = ConvertToGrayScale(bitmap);
-                                    bitmap = ConvertToBpp(bitmap, 8);
+                                    // Each step gives a new bitmap, so the one before it is disposed.
+                                    System.Drawing.Bitmap greyBitmap = ConvertToGrayScale(bitmap);
+                                    bitmap.Dispose();
+                                    bitmap = ConvertToBpp(greyBitmap, 8);
+                                    greyBitmap.Dispose();
                                     break;
                                 }
                         }

@@ -262,14 +262,17 @@ namespace PelteNor
 				h = b.Height;
 				var rectBitmap = new Rectangle(0, 0, w, h);
 
+				// Reading from a clone keeps already-filtered output from feeding into
+				// neighbouring pixels. b is cloned before it is locked, as GDI+ refuses to clone a
+				// locked bitmap.
+				bSrc = (Bitmap)b.Clone();
+
 				// Bits are locked in the bitmap's own format. Anything other than 24bpp makes the
 				// 3-byte steps read the wrong bytes.
 				bmData = b.LockBits(rectBitmap, ImageLockMode.ReadWrite, b.PixelFormat);
 				stride = bmData.Stride;
 
-				// Reading from a clone keeps already-filtered output from feeding into
-				// neighbouring pixels. The clone is locked after b is already locked.
-				using (bSrc = (Bitmap)b.Clone())
+				using (bSrc)
 				{
 					var rectBitmapSrc = new Rectangle(0, 0, bSrc.Width, bSrc.Height);
 

@@ -338,6 +338,8 @@ namespace PelteNor
                     {
                         // Reached when the two-minute wait times out. No helper or barcode is
                         // created in this case, so the object must not be used.
+                        mutex.Close();
+                        mutex = null;
                         throw new Exception("ZMotifGraphics - Failed to obtain mutex");
                     }
                 }
@@ -354,6 +356,9 @@ namespace PelteNor
                     // so construction continues the same way as a normal acquisition.
                     barcode = new Barcode();
                 }
+                // Dispose leaves the shared matrix null; the next instance starts from identity.
+                if (currentMatrix == null)
+                    Matrix.createIdentityMatrix(ref currentMatrix);
             }
             catch (Exception)
             {
@@ -585,6 +590,8 @@ namespace PelteNor
                 bitmap.SetResolution(600f, 600f);
             else
                 bitmap.SetResolution(300f, 300f);
+            if (helper.graphics != null)
+                helper.graphics.Dispose();
             helper.graphics = System.Drawing.Graphics.FromImage(bitmap);
             // The canvas is painted with the current static fill brush, which is white unless
             // InitGraphics was given a fill colour of zero or more.
@@ -646,6 +653,8 @@ namespace PelteNor
                 //RE-CREATE THE DRAWING SURFACE
                 if (bitmap != null)
                 {
+                    if (helper != null && helper.graphics != null)
+                        helper.graphics.Dispose();
                     bitmap.Dispose();
                     // The new surface uses the current MAX_WIDTH and MAX_HEIGHT. clearVars runs
                     // afterwards and resets those values to the model defaults, so the next
@@ -662,6 +671,7 @@ namespace PelteNor
                         System.Drawing.SolidBrush clearBrush = new System.Drawing.SolidBrush(System.Drawing.Color.White);
                         helper.graphics = System.Drawing.Graphics.FromImage(bitmap);
                         helper.graphics.FillRectangle(clearBrush, 0, 0, MAX_WIDTH, MAX_HEIGHT);
+                        clearBrush.Dispose();
                     }
                 }
                 //RE-CREATE THE BARCODE OBJECT
@@ -918,9 +928,8 @@ namespace PelteNor
                                 bmp.SetResolution(300f, 300f);
                             using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bmp))
                             {
-                                graphics.FillRectangle(
-                                    new System.Drawing.SolidBrush(System.Drawing.Color.Transparent),
-                                    0, 0, (int)rectSize.Width, (int)rectSize.Height);
+                                using (System.Drawing.SolidBrush clearBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Transparent))
+                                    graphics.FillRectangle(clearBrush, 0, 0, (int)rectSize.Width, (int)rectSize.Height);
                                 graphics.TextContrast = textContrast;
                                 graphics.TextRenderingHint = (System.Drawing.Text.TextRenderingHint)textRendering;
                                 using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(helper.colorFromInt(color)))
@@ -2031,6 +2040,7 @@ namespace PelteNor
 
             //PROCESS HALF PANEL IMAGE
             Image.processHalfPanel(bit, halfPanelSize, ref colorRegion, ref nonColorRegion);
+            bit.Dispose();
         }
 
         /// <summary>
@@ -2278,14 +2288,15 @@ namespace PelteNor
                 if (!pathName.Contains(".xml"))
                 {
                     // A path with no ".xml" anywhere gets that extension. "profile" becomes
-                    // "profile.xml", and "profile.txt" becomes "profile.xml".
+                    // "profile.xml", and "profile.txt" becomes "profile.xml"; a dot in a folder
+                    // name is not an extension.
                     int x = pathName.LastIndexOf('.');
                     // A dot at position 0, as in ".cfg", counts as having no extension, so the
                     // result is ".cfg.xml".
                     if (x <= 0)
                         pathName += ".xml";
                     else
-                        pathName = pathName.Replace(pathName.Substring(x, pathName.Length - x), ".xml");
+                        pathName = System.IO.Path.ChangeExtension(pathName, ".xml");
                 }
 
                 //CREATE ELEMENTS OF XML FILE
@@ -2556,7 +2567,7 @@ namespace PelteNor
                 transparencyColor = System.Drawing.Color.Empty;
                 // currentMatrix and imgAdjLevels are null after this point. Any later profile
                 // save, hue rotation or bitmap creation on this instance depends on them being
-                // rebuilt.
+                // rebuilt; a new instance rebuilds currentMatrix in its constructor.
                 currentMatrix = null;
                 imgAdjLevels = null;
                 try
@@ -2589,11 +2600,10 @@ namespace PelteNor
                     {
                         // ReleaseMutex throws if the calling thread does not own the mutex, for
                         // example when Dispose runs on a different thread from the constructor.
-                        // That exception is swallowed, and Close still is not reached in that
-                        // case.
-                        mutex.ReleaseMutex();
-                        mutex.Close();
-                        mutex = null;
+                        // That exception is swallowed, but Close is still reached, so the next
+                        // instance is not left waiting on a mutex that nobody releases.
+                        try { mutex.ReleaseMutex(); }
+                        finally { mutex.Close(); mutex = null; }
                     }
                 }
                 catch (Exception)

@@ -60,10 +60,10 @@ namespace PelteNor.Tests
             return count;
         }
 
-        /// <summary>A 24bpp BMP of the given size in one colour, as a caller's image file holds.</summary>
-        public static byte[] Image(int width, int height, Color color)
+        /// <summary>A BMP (24bpp unless asked) of the given size in one colour, as a caller's image file holds.</summary>
+        public static byte[] Image(int width, int height, Color color, System.Drawing.Imaging.PixelFormat format = System.Drawing.Imaging.PixelFormat.Format24bppRgb)
         {
-            using (Bitmap bitmap = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            using (Bitmap bitmap = new Bitmap(width, height, format))
             {
                 using (Graphics g = Graphics.FromImage(bitmap))
                     g.Clear(color);

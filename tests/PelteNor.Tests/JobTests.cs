@@ -144,6 +144,9 @@ namespace PelteNor.Tests
                 using (Bitmap card = Cards.Create(graphics))
                     grey = card.GetPixel(50, 50);
             }
+            // A new instance after a disposed one starts from the identity matrix.
+            using (ZMotifGraphics graphics = new ZMotifGraphics())
+                graphics.RotateHue(90);
             Assert.True(brighter.R > plain.R + 20, string.Format("{0} not brighter than {1}", brighter, plain));
             Assert.Equal(grey.R, grey.G);
             Assert.Equal(grey.R, grey.B);
@@ -173,6 +176,13 @@ namespace PelteNor.Tests
                     Assert.Equal(new Size(40, 30), bitmap.Size);
                     Cards.AssertColor(Color.White, bitmap.GetPixel(5, 5));
                     Cards.AssertColor(Color.Red, bitmap.GetPixel(20, 20));
+                }
+                byte[] argb = Cards.Image(41, 40, Color.Red, PixelFormat.Format32bppArgb);
+                graphics.CropImage(ref argb, 5, 5, 31, 30, ref cropped);
+                using (Bitmap bitmap = Cards.Read(cropped))
+                {
+                    Assert.Equal(new Size(31, 30), bitmap.Size);
+                    Cards.AssertColor(Color.Red, bitmap.GetPixel(30, 29));
                 }
 
                 byte[] sharpened = (byte[])card.Clone();
@@ -286,6 +296,20 @@ namespace PelteNor.Tests
                     Cards.AssertColor(Color.White, colourCard.GetPixel(850, 150));
                     Cards.AssertColor(Color.White, blackCard.GetPixel(200, 200));
                     Cards.AssertColor(Color.Black, blackCard.GetPixel(850, 150));
+                }
+            }
+            // A card with no colour leaves the colour region blank.
+            using (ZMotifGraphics graphics = Cards.Open())
+            {
+                graphics.DrawFillRectangle(0, 100, 100, 100, Cards.Color(graphics, "Black"));
+                byte[] card = Cards.Bytes(graphics);
+                byte[] colour = null, black = null;
+                graphics.ExtractHalfPanelData(ZMotifGraphics.PrinterModelTypeEnum.ZXPSeries3, ref card, ref colour, ref black);
+                using (Bitmap colourCard = Cards.Read(colour))
+                using (Bitmap blackCard = Cards.Read(black))
+                {
+                    Assert.Equal(0, Cards.Dark(colourCard, new Rectangle(0, 100, 100, 100)));
+                    Assert.Equal(100 * 100, Cards.Dark(blackCard, new Rectangle(0, 100, 100, 100)));
                 }
             }
         }

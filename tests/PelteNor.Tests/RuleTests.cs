@@ -82,18 +82,26 @@ namespace PelteNor.Tests
         [Fact]
         public void SavedProfileGetsAnXmlExtension()
         {
-            string path = Path.Combine(Path.GetTempPath(), "peltenor-saved.txt");
+            // Only the file name's extension changes, not a dot in a folder name.
+            string folder = Path.Combine(Path.GetTempPath(), "peltenor.profiles");
+            string path = Path.Combine(folder, "saved.txt");
             string saved = Path.ChangeExtension(path, ".xml");
+            string plain = Path.Combine(folder, "plain");
+            Directory.CreateDirectory(folder);
             try
             {
                 using (ZMotifGraphics graphics = Cards.Open())
+                {
                     graphics.SaveImageProfile(path);
+                    graphics.SaveImageProfile(plain);
+                }
                 Assert.True(File.Exists(saved));
                 Assert.False(File.Exists(path));
+                Assert.True(File.Exists(plain + ".xml"));
             }
             finally
             {
-                File.Delete(saved);
+                Directory.Delete(folder, true);
             }
         }
 

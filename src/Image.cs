@@ -1804,7 +1804,7 @@ namespace PelteNor
                             default:
                                 {
                                     // Each step gives a new bitmap, so the one before it is disposed.
-                                    System.Drawing.Bitmap greyBitmap = ConvertToGrayScale(bitmap);
+                                    Bitmap greyBitmap = ConvertToGrayScale(bitmap);
                                     bitmap.Dispose();
                                     bitmap = ConvertToBpp(greyBitmap, 8);
                                     greyBitmap.Dispose();

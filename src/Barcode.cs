@@ -125,7 +125,7 @@ namespace PelteNor
         public int TextForeColor
         {
             get { return helper.intFromColor(bc.TextForeColor); }
-            set { bc.TextForeColor = helper.colorFromInt((int)value); }
+            set { bc.TextForeColor = helper.colorFromInt(value); }
         }
 
         /// <summary>
@@ -219,13 +219,13 @@ namespace PelteNor
         public int BackColor
         {
             get { return helper.intFromColor(bc.BackColor); }
-            set { bc.BackColor = helper.colorFromInt((int)value); }
+            set { bc.BackColor = helper.colorFromInt(value); }
         }
 
         public int BorderColor
         {
             get { return helper.intFromColor(bc.BorderColor); }
-            set { bc.BorderColor = helper.colorFromInt((int)value); }
+            set { bc.BorderColor = helper.colorFromInt(value); }
         }
 
         /// <summary>
@@ -272,13 +272,13 @@ namespace PelteNor
         public int ForeColor
         {
             get { return helper.intFromColor(bc.ForeColor); }
-            set { bc.ForeColor = helper.colorFromInt((int)value); }
+            set { bc.ForeColor = helper.colorFromInt(value); }
         }
 
         public int BarColor
         {
             get { return helper.intFromColor(bc.BarColor); }
-            set { bc.BarColor = helper.colorFromInt((int)value); }
+            set { bc.BarColor = helper.colorFromInt(value); }
         }
 
         public double BarHeight
@@ -790,7 +790,7 @@ namespace PelteNor
             public string SupplementCode
 	        {
 		        get { return Barcode.bc.EanUpcSupplementCode; }
-		        set { Barcode.bc.EanUpcSupplementCode = (string)value; }
+		        set { Barcode.bc.EanUpcSupplementCode = value; }
 	        }
 
             /// <summary>

@@ -104,7 +104,7 @@ namespace PelteNor
                     // it prints white unless it is near black or at an edge. Its grey in byte 0 is
                     // kept: forcing that instead would break solid black into a 50% pattern.
                     if (rem != 0)
-                        *(pPixel + 4) = unchecked((byte)(-1));
+                        *(pPixel + 4) = 255;
                 }
             }
             catch (Exception e)

@@ -56,7 +56,7 @@ namespace PelteNor
             // requires.
             Image.ConvertToRGB(srcData);
 
-            byte* srcPtr = (byte*)(void*)srcData.Scan0;
+            byte* srcPtr = (byte*)srcData.Scan0;
 
             short intEffect = 0;
 

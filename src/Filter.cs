@@ -16,12 +16,12 @@ namespace PelteNor
 
         internal virtual Bitmap apply(Bitmap image, System.Drawing.Imaging.PixelFormat dstFormat, MonochromeConversion convType)
         {
-            return (Bitmap)null;
+            return null;
         }
 
         internal virtual Bitmap apply(Bitmap image, System.Drawing.Imaging.PixelFormat dstFormat)
         {
-            return (Bitmap)null;
+            return null;
         }
     }
 }

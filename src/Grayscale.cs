@@ -126,7 +126,6 @@ namespace PelteNor
                 byte ucIdeal;
                 byte rem;
 
-                int ucGrey_32;
                 // Row stride in bytes, rounded up to 4 as in 24bpp bitmaps. Example: width 5 gives
                 // 15 + 3 = 18, then 18 & ~3 = 16.
                 uiStride3 = getWidth(uiWidth);
@@ -146,8 +145,8 @@ namespace PelteNor
 
                         // Bytes 1 and 2 are cleared here; pass 2 then uses them as error
                         // accumulators for diffusion.
-                        pPixel[1] = (byte)0;
-                        pPixel[2] = (byte)0;
+                        pPixel[1] = 0;
+                        pPixel[2] = 0;
 
                         ucMax = System.Math.Max(ucMax, ucGrey);
                         ucMin = System.Math.Min(ucMin, ucGrey);
@@ -173,13 +172,11 @@ namespace PelteNor
 
                         // 1 for every pixel except the last one in a row. It allows the comparison
                         // with the right-hand neighbour in pixelBlkWht1.
-                        ucGrey_32 = Convert.ToInt32(Convert.ToBoolean(!(b == uiWidth + uiPix - 1)));
-
-                        rem = (byte)ucGrey_32;
+                        rem = (byte)Convert.ToInt32(Convert.ToBoolean(!(b == uiWidth + uiPix - 1)));
                         Offset = pixelBlkWht1(pPixel, ucIdeal, rem);
 
                         *pPixel = Offset;
-                        pPixel[1] = (byte)0;
+                        pPixel[1] = 0;
                         // Passes the error to the right along the row; the last argument is how
                         // many pixels are left in the row.
                         Burkes.burkesThis2(Offset, ucIdeal, pPixel, (int)(uiWidth - (b - uiPix) - 1));

@@ -91,8 +91,8 @@ namespace PelteNor
 	    {			
 		    Image.ConvertToRGB(srcData);
 		
-		    byte* srcPtr = (byte *)(void *)srcData.Scan0;
-		    byte* dstPtr = (byte *)(void *)dstData.Scan0;
+		    byte* srcPtr = (byte*)srcData.Scan0;
+		    byte* dstPtr = (byte*)dstData.Scan0;
 	        imageHalfTone(srcPtr, srcData.Stride, dstPtr, dstData.Stride, srcData.Width, srcData.Height, matrixType);
         }
 
@@ -124,10 +124,10 @@ namespace PelteNor
 			{
 				// allocating 2 buffers each of uiWidth 4 byte integers
 				pLut_index = Marshal.AllocHGlobal(width * 4);
-				lut_row_index = (int *)(void *)pLut_index;
+				lut_row_index = (int*)pLut_index;
 
 				pLut_index_1 = Marshal.AllocHGlobal(width * 4);
-				lut_row_index_1 = (int *)(void *)pLut_index_1;
+				lut_row_index_1 = (int*)pLut_index_1;
 
 				for (y = 0; y < height; y++)
 				{

@@ -626,7 +626,7 @@ namespace PelteNor
                         // Weighted luma with weights summing to 1, so the average stays in 0..255.
                         // Values above 128 become palette index 1, and 128 or below leaves the bit
                         // untouched.
-                        int nAverage = (int)(((float)(double)pSrc[0]) * 0.299 + ((float)(double)pSrc[1]) * 0.587 + ((float)(double)pSrc[2]) * 0.114);
+                        int nAverage = (int)(pSrc[0] * 0.299 + pSrc[1] * 0.587 + pSrc[2] * 0.114);
 
                         // Bits are only ever set here, never cleared, so the output depends on the
                         // 1bpp buffer starting with all bits at zero.
@@ -1788,8 +1788,7 @@ namespace PelteNor
 
                         Filter filter = null;
 
-                        ZMotifGraphics.MonochromeConversion monoConV = ZMotifGraphics.monoConvType;
-                        switch(monoConV)
+                        switch(ZMotifGraphics.monoConvType)
                         {   
                             case ZMotifGraphics.MonochromeConversion.Diffusion:
                                 filter = new Diffusion(ZMotifGraphics.printerModel);

@@ -93,8 +93,8 @@ namespace PelteNor
 			transform3dPointMatrix(ref tempMat, 0.3086f, 0.6094f, 0.0820f, ref lx, ref ly, ref lz);
 			// This divides by the Z of the transformed luminance weights. After the two rotations
 			// that Z is positive, so the divisor is never zero for these constants.
-			zsx = (float)lx / lz;
-			zsy = (float)ly / lz;
+			zsx = lx / lz;
+			zsy = ly / lz;
 			zShearMatrix(ref tempMat, zsx, zsy);
 
 			// Rotate the hue
@@ -131,9 +131,9 @@ namespace PelteNor
 		{
 			// Row-vector convention: the input is multiplied on the left, and row 3 carries the
 			// translation terms.
-			tx = (float)(x * matrix[0, 0] + y * matrix[1, 0] + z * matrix[2, 0] + matrix[3, 0]);
-			ty = (float)(x * matrix[0, 1] + y * matrix[1, 1] + z * matrix[2, 1] + matrix[3, 1]);
-			tz = (float)(x * matrix[0, 2] + y * matrix[1, 2] + z * matrix[2, 2] + matrix[3, 2]);
+			tx = x * matrix[0, 0] + y * matrix[1, 0] + z * matrix[2, 0] + matrix[3, 0];
+			ty = x * matrix[0, 1] + y * matrix[1, 1] + z * matrix[2, 1] + matrix[3, 1];
+			tz = x * matrix[0, 2] + y * matrix[1, 2] + z * matrix[2, 2] + matrix[3, 2];
 		}
 
 
@@ -285,8 +285,8 @@ namespace PelteNor
 
 					unsafe
 					{
-						byte* p = (byte*)(void*)Scan0;
-						byte* pSrc = (byte*)(void*)SrcScan0;
+						byte* p = (byte*)Scan0;
+						byte* pSrc = (byte*)SrcScan0;
 
 						// This skips the 2 border pixels and the row padding so that the pointers
 						// land on the start of the next row. For example, a width of 10 and a

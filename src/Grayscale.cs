@@ -116,7 +116,7 @@ namespace PelteNor
                 long b;
                 long uiStride3 = 0;
 
-                byte Offset;
+                byte ucVal;
                 byte ucGrey;
 
                 byte ucMin = 255;
@@ -173,18 +173,18 @@ namespace PelteNor
                         // 1 for every pixel except the last one in a row. It allows the comparison
                         // with the right-hand neighbour in pixelBlkWht1.
                         rem = (byte)Convert.ToInt32(Convert.ToBoolean(!(b == uiWidth + uiPix - 1)));
-                        Offset = pixelBlkWht1(pPixel, ucIdeal, rem);
+                        ucVal = pixelBlkWht1(pPixel, ucIdeal, rem);
 
-                        *pPixel = Offset;
+                        *pPixel = ucVal;
                         pPixel[1] = 0;
                         // Passes the error to the right along the row; the last argument is how
                         // many pixels are left in the row.
-                        Burkes.burkesThis2(Offset, ucIdeal, pPixel, (int)(uiWidth - (b - uiPix) - 1));
+                        Burkes.burkesThis2(ucVal, ucIdeal, pPixel, (int)(uiWidth - (b - uiPix) - 1));
                         // The last row has no row below it to receive error.
                         if (a < uiHeight + uiRow - 1)
                         {
                             pPixel = buf + (a + 1) * uiStride3 + b * 3;
-                            Burkes.burkesNext2(Offset, ucIdeal, pPixel, (int)b, rem);
+                            Burkes.burkesNext2(ucVal, ucIdeal, pPixel, (int)b, rem);
                         }
                     }// b
                 }// a

@@ -703,9 +703,9 @@ namespace PelteNor
                 Array.Copy(bitmapData, blkBitmapData, bitmapData.Length);
 
                 // Offset 10 of a BMP file header holds the start of the pixel array, so
-                // heightCount indexes the raw file bytes rather than the locked bitmap.
+                // byteIndex indexes the raw file bytes rather than the locked bitmap.
                 int dataoffset = BitConverter.ToInt32(bitmapData, 10);
-                int heightCount = dataoffset;
+                int byteIndex = dataoffset;
 
                 bool bExtractBlkData = false;
 
@@ -715,27 +715,27 @@ namespace PelteNor
                     {
                         // One channel above its offset is enough to treat the pixel as colour.
                         // Only pixels low in all three channels count as black.
-                        if (blkBitmapData[heightCount] > ZMotifGraphics.bOffset || blkBitmapData[heightCount + 1] > ZMotifGraphics.gOffset || blkBitmapData[heightCount + 2] > ZMotifGraphics.rOffset)
+                        if (blkBitmapData[byteIndex] > ZMotifGraphics.bOffset || blkBitmapData[byteIndex + 1] > ZMotifGraphics.gOffset || blkBitmapData[byteIndex + 2] > ZMotifGraphics.rOffset)
                         {
-                            blkBitmapData[heightCount] = 255;
-                            blkBitmapData[heightCount + 1] = 255;
-                            blkBitmapData[heightCount + 2] = 255;
+                            blkBitmapData[byteIndex] = 255;
+                            blkBitmapData[byteIndex + 1] = 255;
+                            blkBitmapData[byteIndex + 2] = 255;
 
                         }
                         else
                         {
-                            clrBitmapData[heightCount] = 255;
-                            clrBitmapData[heightCount + 1] = 255;
-                            clrBitmapData[heightCount + 2] = 255;
+                            clrBitmapData[byteIndex] = 255;
+                            clrBitmapData[byteIndex + 1] = 255;
+                            clrBitmapData[byteIndex + 2] = 255;
 
                             bExtractBlkData = true;
                         }
 
                         // Steps 3 bytes per pixel, then skips the row padding below. The file rows
                         // must therefore be 24bpp with the same stride as the locked bitmap.
-                        heightCount += 3;
+                        byteIndex += 3;
                     }
-                    heightCount += (srcData.Stride - srcBitmap.Width * 3);
+                    byteIndex += (srcData.Stride - srcBitmap.Width * 3);
                 }
 
                 // blkImg is assigned only when at least one black pixel was found. Otherwise the

@@ -163,15 +163,15 @@ namespace PelteNor
 		/// Rotate color matrix in z axis
 		/// </summary>
 		/// <param name="mat">Color matrix to be rotated</param>
-		/// <param name="yrs">z rotation value (sin)</param>
-		/// <param name="yrc">z rotation value (cos)</param>
+		/// <param name="zrs">z rotation value (sin)</param>
+		/// <param name="zrc">z rotation value (cos)</param>
 
-		static void zRotateMatrix(ref System.Drawing.Imaging.ColorMatrix mat, float yrs, float yrc)
+		static void zRotateMatrix(ref System.Drawing.Imaging.ColorMatrix mat, float zrs, float zrc)
 		{
 			// Z Rotate
 			System.Drawing.Imaging.ColorMatrix matrixZrotate = new System.Drawing.Imaging.ColorMatrix(new float[][] {
-				new float[] { yrc, yrs, 0.0f, 0.0f, 0.0f },
-				new float[] { -yrs, yrc, 0.0f, 0.0f, 0.0f },
+				new float[] { zrc, zrs, 0.0f, 0.0f, 0.0f },
+				new float[] { -zrs, zrc, 0.0f, 0.0f, 0.0f },
 				new float[] { 0.0f, 0.0f, 1.0f, 0.0f, 0.0f },
 				new float[] { 0.0f, 0.0f, 0.0f, 1.0f, 0.0f },
 				new float[] { 0.0f, 0.0f, 0.0f, 0.0f, 1.0f }
@@ -188,14 +188,14 @@ namespace PelteNor
 
 		static void yRotateMatrix(ref System.Drawing.Imaging.ColorMatrix mat, float yrs, float yrc)
 		{
-			System.Drawing.Imaging.ColorMatrix matrixZrotate = new System.Drawing.Imaging.ColorMatrix(new float[][] {
+			System.Drawing.Imaging.ColorMatrix matrixYrotate = new System.Drawing.Imaging.ColorMatrix(new float[][] {
 				new float[] { yrc, 0.0f, -yrs, 0.0f, 0.0f },
 				new float[] { 0.0f, 1.0f, 0.0f, 0.0f, 0.0f },
 				new float[] { yrs, 0.0f, yrc, 0.0f, 0.0f },
 				new float[] { 0.0f, 0.0f, 0.0f, 1.0f, 0.0f },
 				new float[] { 0.0f, 0.0f, 0.0f, 0.0f, 1.0f }
 			});
-			mat = multiplyMatrix(matrixZrotate, mat);
+			mat = multiplyMatrix(matrixYrotate, mat);
 		}
 
 		/// <summary>
@@ -207,14 +207,14 @@ namespace PelteNor
 
 		static void xRotateMatrix(ref System.Drawing.Imaging.ColorMatrix mat, float xrs, float xrc)
 		{
-			System.Drawing.Imaging.ColorMatrix matrixZrotate = new System.Drawing.Imaging.ColorMatrix(new float[][] {
+			System.Drawing.Imaging.ColorMatrix matrixXrotate = new System.Drawing.Imaging.ColorMatrix(new float[][] {
 				new float[] { 1.0f, 0.0f, 0.0f, 0.0f, 0.0f },
 				new float[] { 0.0f, xrc, xrs, 0.0f, 0.0f },
 				new float[] { 0.0f, -xrs, xrc, 0.0f, 0.0f },
 				new float[] { 0.0f, 0.0f, 0.0f, 1.0f, 0.0f },
 				new float[] { 0.0f, 0.0f, 0.0f, 0.0f, 1.0f }
 			});
-			mat = multiplyMatrix(matrixZrotate, mat);
+			mat = multiplyMatrix(matrixXrotate, mat);
 		}
 
 		/// <summary>

@@ -2308,11 +2308,11 @@ namespace PelteNor
                     // Writes the 25 matrix cells row by row. Each cell is rounded to four decimals
                     // and written as an 8-byte double in BinHex, which gives 16 hex characters per
                     // cell.
-                    for (int int1 = 0; int1 < 5; int1++)
+                    for (int row = 0; row < 5; row++)
                     {
-                        for (int int2 = 0; int2 < 5; int2++)
+                        for (int column = 0; column < 5; column++)
                         {
-                            byte[] arr = BitConverter.GetBytes(Math.Round(currentMatrix[int1, int2], 4));
+                            byte[] arr = BitConverter.GetBytes(Math.Round(currentMatrix[row, column], 4));
                             xtw.WriteBinHex(arr, 0, arr.Length);
                         }
                     }
@@ -2412,17 +2412,17 @@ namespace PelteNor
                                 {
                                     case "MatrixTable":
                                         //READ THE CONTENT OF MATRIX TABLE NODE
-                                        for (int int1 = 0; int1 < 5; int1++)
+                                        for (int row = 0; row < 5; row++)
                                         {
                                             // The cells are read back in the same row-major order
                                             // and 8-byte width used when saving, so the two loops
                                             // must stay in step.
                                             byte[] buffer = new byte[8];
-                                            for (int int2 = 0; int2 < 5; int2++)
+                                            for (int column = 0; column < 5; column++)
                                             {
                                                 xtr.ReadBinHex(buffer, 0, 8);
                                                 long lval = BitConverter.ToInt64(buffer, 0);
-                                                currentMatrix[int1, int2] = (float)BitConverter.Int64BitsToDouble(lval);
+                                                currentMatrix[row, column] = (float)BitConverter.Int64BitsToDouble(lval);
                                             }
                                         }
                                         break;

@@ -165,14 +165,14 @@ namespace PelteNor
                         else if (matrixType == MonochromeConversion.HalfTone_8x8)		//REGULAR = 8X8 dot matrix
                         {
                             // The pattern is indexed by column first, then row.
-                            if (intensity >= dot_8x8_45[x % 8][y % 8])
+                            if (intensity >= dot_8x8_45[x % REGULAR][y % REGULAR])
                                 *((p1Bits) + ((y + hStart) * lMonoDelta) + ((x + wStart) / 8)) &= BIT[((x + wStart) % 8)];
                             else
                                 *((p1Bits) + ((y + hStart) * lMonoDelta) + ((x + wStart) / 8)) |= (byte)~BIT[((x + wStart) % 8)];
                         }
                         else
                         {
-                            if (intensity >= dot_6x6_45[x % 6][y % 6])
+                            if (intensity >= dot_6x6_45[x % FINE][y % FINE])
                                 *((p1Bits) + ((y + hStart) * lMonoDelta) + ((x + wStart) / 8)) &= BIT[((x + wStart) % 8)];
                             else
                                 *((p1Bits) + ((y + hStart) * lMonoDelta) + ((x + wStart) / 8)) |= (byte)~BIT[((x + wStart) % 8)];

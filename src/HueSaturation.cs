@@ -272,9 +272,9 @@ namespace PelteNor
 
                 while (cols-- != 0)
                 {
-                    int nrPix = s[0];
-                    int ngPix = s[1];
-                    int nbPix = s[2];
+                    int nrPix = s[RED_PIX];
+                    int ngPix = s[GREEN_PIX];
+                    int nbPix = s[BLUE_PIX];
                     /* get hue, lightness, and saturation */
                     gimp_rgb_to_hsl_int(ref nrPix, ref ngPix, ref nbPix);
 
@@ -341,11 +341,11 @@ namespace PelteNor
                     }
 
                     gimp_hsl_to_rgb_int(ref nrPix, ref ngPix, ref nbPix);
-                    d[0] = (byte)nrPix;
-                    d[1] = (byte)ngPix;
-                    d[2] = (byte)nbPix;
+                    d[RED_PIX] = (byte)nrPix;
+                    d[GREEN_PIX] = (byte)ngPix;
+                    d[BLUE_PIX] = (byte)nbPix;
                     if (hasAlpha)
-                        d[3] = s[3];
+                        d[ALPHA_PIX] = s[ALPHA_PIX];
 
                     s += bytesperpixel;
                     d += bytesperpixel;

@@ -26,16 +26,16 @@ namespace PelteNor
 			// matter.
 			System.Drawing.Imaging.ColorMatrix temp = new System.Drawing.Imaging.ColorMatrix();
 			int size = 5;
-			float[] column = new float[5];
+			float[] column = new float[size];
 			// Each output column x is built from column x of f1, so the result is f2 * f1.
 			// Multiplying a matrix by temp on the right therefore applies temp's transform first.
-			for (int x = 0; x < 5; x++) {
-				for (int y = 0; y < 5; y++) {
+			for (int x = 0; x < size; x++) {
+				for (int y = 0; y < size; y++) {
 					// The column is copied out first so that every row of f2 reads the same values
 					// for this x.
 					column[y] = f1[y, x];
 				}
-				for (int y = 0; y < 5; y++) {
+				for (int y = 0; y < size; y++) {
 					float s = 0;
 					for (int z = 0; z < size; z++) {
 						s += f2[y, z] * column[z];

@@ -6,7 +6,7 @@ using ZXing;
 
 namespace PelteNor.Tests
 {
-    /// <summary>Job 15: barcodes through ZMotifGraphics.Barcode, read back with ZXing's reader.</summary>
+    /// <summary>Barcodes through ZMotifGraphics.Barcode, read back with ZXing's reader.</summary>
     public class BarcodeTests
     {
         static Result read(Bitmap bitmap, BarcodeFormat format)
@@ -18,7 +18,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job15_BarcodesOnTheCardReadBack()
+        public void BarcodesOnTheCardReadBack()
         {
             using (ZMotifGraphics graphics = Cards.Open())
             {

@@ -7,11 +7,11 @@ using Rib = PelteNor.ZMotifGraphics.RibbonTypeEnum;
 
 namespace PelteNor.Tests
 {
-    /// <summary>One test a job of shared/JOBS.md, through ZMotifGraphics as a caller uses it.</summary>
+    /// <summary>One test for each public job, through ZMotifGraphics as a caller uses it.</summary>
     public class JobTests
     {
         [Fact]
-        public void Job01_CanvasIsSizedByModelFilledAndCleared()
+        public void CanvasIsSizedByModelFilledAndCleared()
         {
             using (ZMotifGraphics graphics = new ZMotifGraphics())
             {
@@ -36,7 +36,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job02_TextIsDrawnWhereAsked()
+        public void TextIsDrawnWhereAsked()
         {
             using (ZMotifGraphics graphics = Cards.Open())
             {
@@ -58,7 +58,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job03_ShapesAreDrawnInTheirColours()
+        public void ShapesAreDrawnInTheirColours()
         {
             using (ZMotifGraphics graphics = Cards.Open())
             {
@@ -86,7 +86,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job04_ImagesArePlacedSizedAndRotated()
+        public void ImagesArePlacedSizedAndRotated()
         {
             string path = Path.Combine(Path.GetTempPath(), "peltenor-job04.bmp");
             File.WriteAllBytes(path, Cards.Image(40, 20, Color.Red));
@@ -119,7 +119,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job05_ColourAdjustmentsApplyInCreateBitmap()
+        public void ColourAdjustmentsApplyInCreateBitmap()
         {
             Color plain, brighter, grey;
             using (ZMotifGraphics graphics = Cards.Open())
@@ -154,7 +154,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job06_OperationsOnBmpBytes()
+        public void OperationsOnBmpBytes()
         {
             using (ZMotifGraphics graphics = Cards.Open())
             {
@@ -200,7 +200,7 @@ namespace PelteNor.Tests
         [InlineData(ZMotifGraphics.MonochromeConversion.Diffusion)]
         [InlineData(ZMotifGraphics.MonochromeConversion.HalfTone_8x8)]
         [InlineData(ZMotifGraphics.MonochromeConversion.HalfTone_6x6)]
-        public void Job07_MonoRibbonGivesOneBitCard(ZMotifGraphics.MonochromeConversion conversion)
+        public void MonoRibbonGivesOneBitCard(ZMotifGraphics.MonochromeConversion conversion)
         {
             using (ZMotifGraphics graphics = Cards.Open(Rib.MonoK))
             {
@@ -220,7 +220,7 @@ namespace PelteNor.Tests
         [InlineData(ZMotifGraphics.MonochromeConversion.None)]
         [InlineData(ZMotifGraphics.MonochromeConversion.Diffusion)]
         [InlineData(ZMotifGraphics.MonochromeConversion.HalfTone_8x8)]
-        public void Job07_GrayRibbonGivesEightBitGreyCard(ZMotifGraphics.MonochromeConversion conversion)
+        public void GrayRibbonGivesEightBitGreyCard(ZMotifGraphics.MonochromeConversion conversion)
         {
             using (ZMotifGraphics graphics = Cards.Open(Rib.GrayDye))
             {
@@ -250,7 +250,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job08_BlackTextIsExtractedFromTheColourCard()
+        public void BlackTextIsExtractedFromTheColourCard()
         {
             using (ZMotifGraphics graphics = Cards.Open())
             {
@@ -280,7 +280,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job09_HalfPanelSplitsColourFromBlack()
+        public void HalfPanelSplitsColourFromBlack()
         {
             using (ZMotifGraphics graphics = Cards.Open())
             {
@@ -315,7 +315,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job10_ProfileFileCarriesTheAdjustments()
+        public void ProfileFileCarriesTheAdjustments()
         {
             string path = Path.Combine(Path.GetTempPath(), "peltenor-job10.xml");
             Color saved, loaded;
@@ -348,7 +348,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job11_ColourProfileIsCheckedAndSkippedForOneBitCards()
+        public void ColourProfileIsCheckedAndSkippedForOneBitCards()
         {
             using (ZMotifGraphics graphics = Cards.Open(Rib.MonoK))
             {
@@ -361,7 +361,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job12_ColourValues()
+        public void ColourValues()
         {
             using (ZMotifGraphics graphics = new ZMotifGraphics())
             {
@@ -373,7 +373,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job13_Version()
+        public void Version()
         {
             using (ZMotifGraphics graphics = new ZMotifGraphics())
             {
@@ -387,7 +387,7 @@ namespace PelteNor.Tests
         }
 
         [Fact]
-        public void Job14_PictureFromBmpBytes()
+        public void PictureFromBmpBytes()
         {
             using (ZMotifGraphics graphics = Cards.Open())
             {

@@ -139,7 +139,7 @@ namespace PelteNor
 
                         // remain is 1 except on the last column, so the pixel to the right is only
                         // read when it exists.
-                        int remain = Convert.ToInt32(Convert.ToBoolean(j != ((uiWidth + uiPix) - 1)));
+                        int remain = Convert.ToInt32(j != ((uiWidth + uiPix) - 1));
                         byte ucVal = Diffusion.pixelBlkWht1(pixRGB, ucIdeal, (byte)remain);
 
                         *(pixRGB) = ucVal;

@@ -172,7 +172,7 @@ namespace PelteNor
 
                         // 1 for every pixel except the last one in a row. It allows the comparison
                         // with the right-hand neighbour in pixelBlkWht1.
-                        rem = (byte)Convert.ToInt32(Convert.ToBoolean(!(b == uiWidth + uiPix - 1)));
+                        rem = (byte)Convert.ToInt32(b != uiWidth + uiPix - 1);
                         ucVal = pixelBlkWht1(pPixel, ucIdeal, rem);
 
                         *pPixel = ucVal;

@@ -105,7 +105,7 @@ namespace PelteNor
             {
                 // The layout box is the printer's maximum printable area, so text that runs past
                 // it is measured only up to those bounds.
-                RectangleF boundRect = new RectangleF(0, 0, (float)ZMotifGraphics.MAX_WIDTH, (float)ZMotifGraphics.MAX_HEIGHT);
+                RectangleF boundRect = new RectangleF(0, 0, ZMotifGraphics.MAX_WIDTH, ZMotifGraphics.MAX_HEIGHT);
                 // A single range covers the whole text, which is why only stringRegions[0] is read
                 // and disposed.
                 CharacterRange[] characterRanges = { new CharacterRange(0, text.Length) };

@@ -456,7 +456,7 @@ namespace PelteNor
                 int h = b.Height;
                 hBitmap = b.GetHbitmap();	// get the handle from .NET
                 Win32.BITMAP_INFO binfo = new Win32.BITMAP_INFO();	// create a bitmap info struct
-                binfo.biSize = (uint)40;	// Should be sizeof(BITMAPINFO)
+                binfo.biSize = 40;	// Should be sizeof(BITMAPINFO)
                 binfo.biWidth = w;
                 binfo.biHeight = h;
                 binfo.biPlanes = 1;
@@ -485,7 +485,7 @@ namespace PelteNor
                         binfo.cols[i] = makeRGB(i, i, i);
                 }
                 // create a DIB section that we can select into a DC
-                hBitmap2 = Win32.CreateDIBSection(IntPtr.Zero, ref binfo, Win32.DIB_RGB_COLORS, out dummy, IntPtr.Zero, (uint)0);
+                hBitmap2 = Win32.CreateDIBSection(IntPtr.Zero, ref binfo, Win32.DIB_RGB_COLORS, out dummy, IntPtr.Zero, 0);
                 hScreenDC = Win32.GetDC(IntPtr.Zero);	// Get a DC for the screen
                 hDC = Win32.CreateCompatibleDC(hScreenDC); // A compatible one for Bitblt (faster)
                 Win32.SelectObject(hDC, hBitmap);	// select our .NET created hBitmap

@@ -88,7 +88,7 @@ namespace PelteNor.Tests
         [Fact]
         public void ImagesArePlacedSizedAndRotated()
         {
-            string path = Path.Combine(Path.GetTempPath(), "peltenor-job04.bmp");
+            string path = Path.Combine(Path.GetTempPath(), "peltenor-image.bmp");
             File.WriteAllBytes(path, Cards.Image(40, 20, Color.Red));
             try
             {
@@ -317,7 +317,7 @@ namespace PelteNor.Tests
         [Fact]
         public void ProfileFileCarriesTheAdjustments()
         {
-            string path = Path.Combine(Path.GetTempPath(), "peltenor-job10.xml");
+            string path = Path.Combine(Path.GetTempPath(), "peltenor-profile.xml");
             Color saved, loaded;
             try
             {

@@ -703,7 +703,7 @@ namespace PelteNor
                 Array.Copy(bitmapData, blkBitmapData, bitmapData.Length);
 
                 // Offset 10 of a BMP file header holds the start of the pixel array, so
-                // byteIndex indexes the raw file bytes rather than the locked bitmap.
+                // byteIndex walks the raw file bytes rather than the locked bitmap.
                 int dataoffset = BitConverter.ToInt32(bitmapData, 10);
                 int byteIndex = dataoffset;
 
